@@ -58,7 +58,8 @@ namespace Magic_Letters
 
 		private static void Main()
 		{
-			Application.Run(new frmMain());
+			frmMain form = new frmMain();
+			if(!form.IsDisposed) Application.Run(form);
 		}
 		#region Windows Form Designer generated code
 		/// <summary>

@@ -139,7 +139,7 @@ namespace PelroRa
         private bool CheckRegistration()
         {
             if (rb && rk != "" && CompareRegistration(rk) == true) return true;
-            return true;
+            return false;
         }
         private bool CheckBlock()
         {

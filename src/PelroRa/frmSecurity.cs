@@ -98,7 +98,7 @@ namespace PelroRa
             this.lProductC.ForeColor = System.Drawing.Color.FromArgb(0, 64, 64);
             this.lProductC.Location = new System.Drawing.Point(4, 61);
             this.lProductC.Name = "lProductC";
-            this.lProductC.Size = new System.Drawing.Size(228, 12);
+            this.lProductC.Size = new System.Drawing.Size(228, 13);
             this.lProductC.Text = "FFEEDDCC";
             // 
             // tbActCodeGroup1
