@@ -207,6 +207,7 @@ namespace Magic_Letters
 			this.pInstructions.Location = new System.Drawing.Point(3, 3);
 			this.pInstructions.Name = "pInstructions";
 			this.pInstructions.Size = new System.Drawing.Size(440, 440);
+			this.pInstructions.Paint += new System.Windows.Forms.PaintEventHandler(this.pInstruction_Paint);
 			// 
 			// pbInstructions
 			// 
@@ -632,10 +633,10 @@ namespace Magic_Letters
 		{
 			Random rnd = new Random();
 
-			// Next(0, 9) returns 0..8, so J is never drawn. The loop makes each round's letter
-			// differ from the previous round's.
-			int n = rnd.Next(0, 9);
-			while(n == (int)letter) n = rnd.Next(0, 9);
+			// Next(0, 10) returns 0..9, so all ten letters A to J are drawn. The loop makes each
+			// round's letter differ from the previous round's.
+			int n = rnd.Next(0, 10);
+			while(n == (int)letter) n = rnd.Next(0, 10);
 			letter = (Letters)n;
 
 			for(byte i = 0; i < 10; i++)
@@ -645,7 +646,7 @@ namespace Magic_Letters
 					// is skipped because 90 and 99 are never reached; the highest result is 81.
 					if((i * 10 + j) % 9 == 0 && i < 9)
 						tbl[i, j] = letter;
-					else tbl[i, j] = (Letters)rnd.Next(0, 9);
+					else tbl[i, j] = (Letters)rnd.Next(0, 10);
 				}
 		}
 		/// <summary>
