@@ -670,6 +670,8 @@ namespace Magic_Letters
 					y = y2 = 8;
 					break;
 			}
+			using(Font numberFont = new Font(FontFamily.GenericSansSerif, 7, FontStyle.Regular), letterFont = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold))
+			using(SolidBrush numberBrush = new SolidBrush(Color.Black), letterBrush = new SolidBrush(Color.Maroon))
 			for(byte i = 0; i < 10; i++)
 				for(byte j = 0; j < 10; j++) {
 					// Each cell is drawn first with the highlight icon (imgIndex + 1), then
@@ -677,19 +679,19 @@ namespace Magic_Letters
 					// the UI thread for about 3 s.
 					g.DrawImage(imageList.Images[imgIndex + 1], j * imgLen, i * imgLen);
 					g.DrawString((9 - i).ToString() + (9 - j).ToString(),
-						new Font(FontFamily.GenericSansSerif, 7, FontStyle.Regular), new SolidBrush(Color.Black),
+						numberFont, numberBrush,
 						j * imgLen + x, i * imgLen + x2);
 					g.DrawString(tbl[9 - i, 9 - j].ToString(),
-						new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold), new SolidBrush(Color.Maroon),
+						letterFont, letterBrush,
 						j * imgLen + y, i * imgLen + y2);
 					System.Threading.Thread.Sleep(30);
 
 					g.DrawImage(imageList.Images[imgIndex], j * imgLen, i * imgLen);
 					g.DrawString((9 - i).ToString() + (9 - j).ToString(),
-						new Font(FontFamily.GenericSansSerif, 7, FontStyle.Regular), new SolidBrush(Color.Black),
+						numberFont, numberBrush,
 						j * imgLen + x, i * imgLen + x2);
 					g.DrawString(tbl[9 - i, 9 - j].ToString(),
-						new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold), new SolidBrush(Color.Maroon),
+						letterFont, letterBrush,
 						j * imgLen + y, i * imgLen + y2);
 				}
 		}
