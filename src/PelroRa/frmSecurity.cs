@@ -28,8 +28,7 @@ namespace PelroRa
         private System.Windows.Forms.Button bTapHere;
         protected override void Dispose(bool disposing)
         {
-            // This is equivalent to disposing && components != null.
-            if (!(!disposing ? true : components == null))
+            if (disposing && components != null)
             {
                 components.Dispose();
             }
